@@ -5,6 +5,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using TeltaNix.Utils;
 public class LoadCurrentLevel : MonoBehaviour
 {
 	void Start()

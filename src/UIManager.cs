@@ -8,6 +8,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using TeltaNix.Utils;
 public class UIManager : MonoBehaviour
 {
 	public GameObject _tapToDrawTip;

@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 using TeltaNix.Manager;
 using TeltaNix.Audio;
 using TeltaNix.Utils;
-using JengaDemolish.Core.Behaviour;
 
 namespace TeltaNix
 {

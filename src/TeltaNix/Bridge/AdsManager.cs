@@ -159,7 +159,7 @@ namespace TeltaNix.Bridge
             return false;
         }
 
-        public void ShowInterstitialAd(System.Action<bool> callback,int index = 0)
+        public void ShowInterstitialAd(System.Action<bool> callback = null,int index = 0)
         {
             if (IsInterstitialAdReady(index))
             {
@@ -206,7 +206,7 @@ namespace TeltaNix.Bridge
             return false;
         }
 
-        public void ShowRewardedVideoAd(System.Action<bool> callback,int index = 0)
+        public void ShowRewardedVideoAd(System.Action<bool> callback = null,int index = 0)
         {
             if (IsRewardedVideoAdReady(index))
             {

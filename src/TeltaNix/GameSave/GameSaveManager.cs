@@ -68,7 +68,7 @@ namespace TeltaNix.GameSave
             return gameSave.GetPlayerLog();
         }
 
-        public UserPref GetUserPref(string key, float value) {
+        public UserPref GetUserPref(string key, float value = 0) {
             return gameSave.GetUserPref(key, value);
         }
 

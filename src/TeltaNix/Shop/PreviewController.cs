@@ -66,6 +66,14 @@ namespace TeltaNix.Shop
             if (item is ItemUpgradable)
             {
                 ItemUpgradable itemUpgradable = (ItemUpgradable)item;
+                if (itemUpgradable.Upgrade())
+                {
+                    if (AudioPlayer.IsInstanceExists)
+                    {
+                        AudioPlayer.instance.PlaySFX(clipUpgrade, 1f, false);
+                    }
+                    ResetPreview();
+                }
             }
 
         }
@@ -75,6 +83,14 @@ namespace TeltaNix.Shop
             if (item is ItemPurchasable)
             {
                 ItemPurchasable itemPurchasable = (ItemPurchasable)item;
+                if (itemPurchasable.Purchase())
+                {
+                    if (AudioPlayer.IsInstanceExists)
+                    {
+                        AudioPlayer.instance.PlaySFX(clipUnlock, 1f, false);
+                    }
+                    ResetPreview();
+                }
             }
         }
 

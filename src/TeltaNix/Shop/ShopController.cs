@@ -84,6 +84,8 @@ namespace TeltaNix.Shop
             }
             currentCategoryController = categoryController;
             currentCategoryController.SetSelected();
+            currentItemCategory = categoryController.category;
+            UpdateList(currentItemCategory);
         }
 
         void UpdateList(ItemCategory category)

@@ -101,7 +101,7 @@ namespace TeltaNix.Spread
 
 		public void DoPreload()
 		{
-			
+			VerifySpreadResource();
 		}
 
 		public void DoView()

@@ -378,7 +378,7 @@ namespace TeltaNix.UI
 
                 {
 
-                    GameEvent.ToastPoped(Constants.LOCALIZATION_KEY_ALREADY_NO_ADS);
+                    GameEvent.ToastPoped(DALDANOManager.localizationManager.GetLocalizedValue(Constants.LOCALIZATION_KEY_ALREADY_NO_ADS));
 
                 }
 

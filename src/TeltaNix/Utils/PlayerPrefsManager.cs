@@ -8,6 +8,17 @@ namespace TeltaNix.Utils
 {
 	public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
 	{
+        public static int levelNumber
+		{
+			get { return PlayerPrefs.GetInt("levelNumber", 0); }
+			set { PlayerPrefs.SetInt("levelNumber", value); }
+		}
+
+        public static void UpdateLevelNumber()
+		{
+            PlayerPrefs.Save();
+		}
+
         /// <summary>
         /// Saving on each write keeps the value even if the app is closed without a normal quit.
         /// </summary>

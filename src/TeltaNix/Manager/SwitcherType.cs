@@ -1,0 +1,8 @@
+namespace TeltaNix.Manager
+{
+    public enum SwitcherType
+    {
+        CATEGORY,
+        LIST,
+    }
+}
