@@ -1,4 +1,4 @@
-// Stand-in for the game engine (UnityEngine): Debug, LogType, and Application's log event, Quit and isPlaying.
+// Stand-in for the game engine (UnityEngine): Debug, LogType, and Application's log event and Quit.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void LogWarning(object message) => Write(LogType.Warning, message, null);
         public static void LogError(object message) => Write(LogType.Error, message, null);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void OnLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
-        public static bool isPlaying => true;
         public static void Quit()
         {
             Console.WriteLine("[app] quit");

@@ -243,7 +243,6 @@ namespace UnityEngine
                     co.wait = top.Current;
                     co.frame = Time.frameCount;
                     if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
-                    if (co.wait is WaitForSecondsRealtime r) co.until = Time.realtimeSinceStartup + r.seconds;
                     return;
                 }
             }
@@ -254,7 +253,6 @@ namespace UnityEngine
             if (co.wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame || co.frame >= Time.frameCount) return false;
             if (co.wait is WaitForSeconds) return Time.time + 1e-4f >= co.until;
-            if (co.wait is WaitForSecondsRealtime) return Time.realtimeSinceStartup + 1e-4f >= co.until;
             if (co.wait is AsyncOperation op) return op.isDone;
             return !(co.wait is Coroutine c) || c.done;
         }
@@ -312,12 +310,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -19,7 +19,6 @@ namespace UnityEngine
             get => this is Component c && c.go != null ? c.go.name : objName;
             set { if (this is Component c && c.go != null) c.go.name = value; else objName = value; }
         }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o == null ? destroyed : ReferenceEquals(this, o);
         public override int GetHashCode() => id;
@@ -29,7 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Dead(o);
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.go;
@@ -164,7 +162,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(this, co => co == routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, co => co.routine == routine);
-        public void StopAllCoroutines() => Engine.StopRoutines(this, co => true);
         public static void print(object message) => Debug.Log(message);
     }
 

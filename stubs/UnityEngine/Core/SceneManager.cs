@@ -18,13 +18,6 @@ namespace UnityEngine.SceneManagement
         readonly SceneData d;
         internal Scene(SceneData d) { this.d = d; }
         public string name => d?.name;
-        public int buildIndex => d == null ? -1 : d.index;
-        public bool isLoaded => d != null && d.loaded;
-        public GameObject[] GetRootGameObjects()
-        {
-            var s = d;
-            return Engine.objects.Where(g => g.transform.parentT == null && !g.IsAsset && g.sceneData == s).ToArray();
-        }
     }
 
     public static class SceneManager

@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public void SetParent(Transform p) => SetParent(p, true);
@@ -72,7 +71,6 @@ namespace UnityEngine
             return parentT == null ? v : parentT.TransformPoint(v);
         }
         public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(lr) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - lp), ls);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -86,7 +84,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         internal RectTransform() { }
-        public Vector2 sizeDelta { get; set; }
         public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
         public Vector3 anchoredPosition3D { get => lp; set => lp = value; }
     }

@@ -7,14 +7,9 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name };
         }
     }
 
@@ -22,58 +17,24 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Pitch = 1f;
-        [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Loop;
-        bool playing;
-        float startedAt;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-
-        public bool isPlaying
-        {
-            get
-            {
-                return playing && m_Clip != null && (m_Loop || Time.unscaledTime - startedAt < m_Clip.length / Math.Max(Math.Abs(m_Pitch), 1e-3f));
-            }
-        }
-
-        static void Print(AudioClip clip, float pitch)
-        {
-            Console.WriteLine("[audio] play " + clip.name + " pitch " + pitch.ToString(CultureInfo.InvariantCulture));
-        }
 
         public void Play()
         {
-            if (m_Clip == null) return;
-            Print(m_Clip, m_Pitch);
-            playing = true;
-            startedAt = Time.unscaledTime;
-        }
-
-        public void Stop() => playing = false;
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null) Print(clip, m_Pitch);
+            if (m_Clip != null) Console.WriteLine("[audio] play " + m_Clip.name + " pitch " + m_Pitch.ToString(CultureInfo.InvariantCulture));
         }
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-
-        T Get<T>(string name) => parameters.TryGetValue(name, out object v) && v is T t ? t : default(T);
+        readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => Get<bool>(name);
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
+        public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
     }
 
     [Serializable]

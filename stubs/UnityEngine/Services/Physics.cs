@@ -8,8 +8,6 @@ namespace UnityEngine
         [SerializeField] float m_FieldOfView = 60f;
         [SerializeField] float m_NearClipPlane = 0.3f;
 
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
 
         public static Camera main
         {

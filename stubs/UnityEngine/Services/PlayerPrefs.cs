@@ -59,19 +59,6 @@ namespace UnityEngine
             return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
 
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs, Formatting.Indented));

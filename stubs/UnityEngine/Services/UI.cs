@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 
     public class Image : Graphic

@@ -34,12 +34,13 @@ namespace JengaDemolish.Core.GamePlay
                     isColouredBlockFallen = true;
                 }
             }
-            m_isLevelEnded = isColouredBlockFallen || (hasWhiteBlocks && isEveryWhiteBlockFallen);
-            if (hasWhiteBlocks && isEveryWhiteBlockFallen && OnWin != null)
+            bool isWon = hasWhiteBlocks && isEveryWhiteBlockFallen;
+            m_isLevelEnded = isWon || isColouredBlockFallen;
+            if (isWon && OnWin != null)
             {
                 OnWin();
             }
-            if (isColouredBlockFallen && OnDefeat != null)
+            if (!isWon && isColouredBlockFallen && OnDefeat != null)
             {
                 OnDefeat();
             }
