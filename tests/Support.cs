@@ -79,8 +79,10 @@ public abstract class GameTest : IDisposable
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "stubs", "server", "start.sh"))) dir = Path.GetDirectoryName(dir);
         var p = Process.Start(new ProcessStartInfo("bash", Path.Combine(dir, "stubs", "server", "start.sh")) { RedirectStandardOutput = true });
+        string pid = p.StandardOutput.ReadToEnd().Trim();
         p.WaitForExit();
         Assert.Equal(0, p.ExitCode);
         serverStarted = true;
+        if (pid.Length > 0) AppDomain.CurrentDomain.ProcessExit += (s, e) => Process.GetProcessById(int.Parse(pid)).Kill();
     }
 }
