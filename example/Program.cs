@@ -33,6 +33,7 @@ public static class Program
             }
             if (!Engine.QuitRequested) Engine.Run(Settle);
         }
+        Engine.Quit();
     }
 
     public static void Play(string line)

@@ -166,7 +166,6 @@ public static class Scenes
         };
         s.confirmUnlockLevelScreenPrefab = Confirm("UnlockLevelScreen", "Unlock", "Unlock the next levels?");
         s.confirmRemoveAdsScreenPrefab = Confirm("RemoveAdsScreen", "NoAds", "Watch a video for 15 minutes without ads?");
-        s.confirmSpinWheelScreenPrefab = Confirm("SpinConfirmScreen", "SpinConfirm", "Spin the wheel?");
         s.tutorialScreenPrefab = Tutorial();
         s.dailyRewardScreenPrefab = DailyRewardScreen();
         s.spinWheelScreenPrefab = SpinWheelScreen();
@@ -459,9 +458,7 @@ public static class Scenes
         pp.itemRoot = Go("PlayerRoot", pp.transform).transform;
         Btn("UnlockRandomButton", shop, sc.UnlockRandom);
         Add<NotableMark>("ShopMark", shop);
-        Btn("ShopVideoButton", shop, () => sc.WatchVideo(0));
-        var video = Go("ShopVideo", shop);
-        video.AddComponent<ActiveWhenVideoAvailable>().target = Video("VideoCoinsButton", video.transform, () => DALDANOManager.instance.UpdateCurrency(50, 0)).gameObject;
+        Go("ShopVideo", shop).AddComponent<ActiveWhenVideoAvailable>().target = Btn("ShopVideoButton", shop, () => sc.WatchVideo(0)).gameObject;
         Btn("ShopBackButton", shop, mcc.CloseCategory);
     }
 
@@ -473,7 +470,7 @@ public static class Scenes
         cam.transform.position = new Vector3(0, 7, -13);
         cam.transform.rotation = Quaternion.Euler(20, 0, 0);
         cam.AddComponent<Camera>();
-        Set(cam.AddComponent<AroundPointHorizontalAxisObjectRotator>(), "m_rotationPoint", Vector3.zero);
+        cam.AddComponent<AroundPointHorizontalAxisObjectRotator>();
         cam.AddComponent<CameraRotationUserControl>();
 
         var c = Add<Canvas>("GameCanvas").transform;
@@ -500,18 +497,10 @@ public static class Scenes
         ui.m_Texture_SoundsDisabled = new Texture2D(64, 64) { name = "sound_off" };
         ui.m_RawImage = ui.button_sound.AddComponent<RawImage>();
         ui.m_RawImage.texture = ui.m_Texture_SoundsActive = new Texture2D(64, 64) { name = "sound_on" };
-        ui._nextLevelButton = ui.button_nextlevel.AddComponent<Animator>();
-        ui._retryLevelButton = ui.button_replay.AddComponent<Animator>();
-        var panel = Go("CompletePanel", c);
-        ui._CompletePanel = panel.AddComponent<Animator>();
-        ui._victoryLevelText = Txt("VictoryText", panel.transform, "Level complete!").gameObject.AddComponent<Animator>();
-        ui._lossLevelText = Txt("LossText", panel.transform, "Tower fell!").gameObject.AddComponent<Animator>();
-        ui._tapToDrawTip = Txt("TapToDrawTip", c, "Drag a white block").gameObject;
         var tip = Btn("FingerTip", c, null);
         var ft = tip.gameObject.AddComponent<FingerTip>();
         ft.fingerTip = Add<Animator>("Finger", tip.transform).gameObject;
         tip.onClick.AddListener(ft.DisabledFingerTip);
-        ui._fingerTip = tip.gameObject;
 
         var d = Go("DummyPanel", c).transform;
         foreach (var (name, action) in new (string, UnityAction)[] { ("WinButton", dummy.GameWin), ("LoseButton", dummy.GameLose),

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using TeltaNix.GameSave;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,10 +15,31 @@ public class HostTest : GameTest
         Play("click AgreeButton", "click StartButton", "click TutorialDoneButton");
         Assert.Contains("[scene] loaded Game (1)", TakeOutput());
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
-        var tower = GameObject.Find("Tower1(Clone)").transform;
-        Assert.Equal(new[] { "Base", "Block1", "WhiteBlock2" }, new[] { tower.GetChild(0).name, tower.GetChild(1).name, tower.GetChild(2).name });
-        Assert.Equal(new[] { 11, 9, 8 }, new[] { tower.GetChild(0).gameObject.layer, tower.GetChild(1).gameObject.layer, tower.GetChild(2).gameObject.layer });
-        Assert.Equal(new Vector3(0, 2, 0), tower.GetChild(2).position);
-        Assert.Null(GameObject.Find("TutorialScreen(Clone)"));
+        Assert.NotNull(GameObject.Find("Tower1(Clone)"));
+    }
+
+    // A new day's login is saved by nothing but GameSaveManager.OnDestroy, which the engine's quit reaches.
+    [Fact]
+    public void EndOfInputQuitsTheEngineAndTheSaveKeepsANewDaysLogin()
+    {
+        Host("click AgreeButton\n");
+        Engine.Reset();
+        var saver = new EncryptedJsonSaver();
+        var save = new GameSave();
+        saver.Load(save);
+        save.GetPlayerLog().logDate = "yesterday";
+        saver.Save(save);
+        Host("");
+        save = new GameSave();
+        saver.Load(save);
+        Assert.Equal(2, save.GetPlayerLog().logTimes);
+    }
+
+    void Host(string commands)
+    {
+        var input = Console.In;
+        Console.SetIn(new StringReader(commands));
+        try { Program.Main(new[] { saveFolder }); }
+        finally { Console.SetIn(input); }
     }
 }

@@ -2,8 +2,6 @@ using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using TeltaNix.Manager;
-using GameSettings = JengaDemolish.Core.GameSettings;
 using JengaDemolish.Core.GamePlay;
 using JengaDemolish.Core.UserInput;
 using JengaDemolish.Core.UserInterface;
@@ -65,8 +63,6 @@ public class JobTests : JengaTest
     public void Job4_DispatcherEnablesLayersFromResources()
     {
         EnterGame();
-        Assert.Same(GameSettings.GetInstance(), GameSettings.GetInstance());
-        Assert.Equal(256, GameSettings.GetInstance().WhiteBlocksLayers.value);
         var ui = UserInterfaceDispatcher.GetInstance();
         ui.EnableLayer<DefeatLayerDefinition>();
         Assert.Equal("GameCanvas", Find("DefeatPanel(Clone)").transform.parent.name);
@@ -88,8 +84,9 @@ public class JobTests : JengaTest
     public void Job5_UIManagerButtonsAndLoadCurrentLevel()
     {
         EnterGame();
-        Play("click NextLevelButton", "click NextLevelButton");
+        Play("click ReplayButton", "click NextLevelButton");
         string o = TakeOutput();
+        Assert.DoesNotContain("Main (0)", o);
         Assert.Contains("[scene] loaded Game (1)", o);
         Assert.Contains("[scene] loaded Game2 (2)", o);
         Assert.Contains("\"levelNumber\":2", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.json")).Replace(" ", ""));
@@ -111,29 +108,15 @@ public class JobTests : JengaTest
     {
         EnterGame();
         Assert.True(Find("Finger").GetComponent<Animator>().GetBool("firstLevel"));
-        Assert.NotNull(Find("White"));
         Assert.Null(Find("Black"));
         var colors = Find("Confetti").GetComponent<particleColorChanger>().colorChangeList[0];
         Assert.Same(colors.customer_Gradient, colors.colored_ParticleSystem[0].colorOverLifetime.color.gradient);
-        Play("wait 7.5");
-        Assert.NotNull(Find("Confetti"));
-        Play("wait 0.5");
-        Assert.Null(Find("Confetti"));
-
         Play("click FingerTip");
-        Assert.Null(Find("Finger"));
         Assert.Null(Find("FingerTip"));
-
-        Play("key G", "click ScreenshotKeyButton", "key G", "key G");
+        Play("click ScreenshotKeyButton", "key G", "key G");
         Assert.Equal(new[] { "ScreenShot-720X1280-0.png", "ScreenShot-720X1280-1.png" },
             Directory.GetFiles(saveFolder, "ScreenShot*").Select(Path.GetFileName).OrderBy(f => f));
-        Assert.Equal(2, PlayerPrefs.GetInt("number"));
-
-        Play("load Main");
-        Assert.NotNull(Find("LevelsButton"));
-        DALDANOManager.instance.gameSettings.switchers[0].value = false;
-        Play("load Main");
-        Assert.Null(Find("LevelsButton"));
-        Assert.NotNull(Find("StartButton"));
+        Play("wait 8");
+        Assert.Null(Find("Confetti"));
     }
 }

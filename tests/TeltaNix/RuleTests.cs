@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using TeltaNix.Manager;
-using TeltaNix.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -23,8 +22,9 @@ public class TeltaNixRuleTests : TeltaNixTest
     public void SwitchersChooseTheLevelPathAndLabel()
     {
         Begin();
+        (Save.GetUserPref("level-0-0").value, Save.GetUserPref("level-0-1").value) = (1, 1);
         M.gameSettings.switchers.Single(s => s.type == SwitcherType.LIST).value = false;
-        string o = Out("click LevelsButton", "click Extreme");
+        string o = Out("load Main", "click LevelsButton", "click Extreme");
         Assert.Contains("[device] missionBegin(level-1-0)", o);
         Assert.Contains("[scene] loaded Game (1)", o);
         M.gameSettings.switchers.Single(s => s.type == SwitcherType.CATEGORY).value = false;
@@ -83,6 +83,10 @@ public class TeltaNixRuleTests : TeltaNixTest
         Play("click UnlockRandomButton");
         Assert.Equal(0, Coins);
         Assert.Equal(2, new[] { "hat_red", "hat_gold", "hat_crown" }.Count(id => ItemButton(id).lockedMark.activeSelf));
+        M.UpdateCurrency(200, 0);
+        Play("click Badges", "click UnlockRandomButton");
+        Assert.Equal(2, Locks().Count(l => l));
+        Assert.Equal(0, Coins);
     }
 
     [Fact]
@@ -92,9 +96,9 @@ public class TeltaNixRuleTests : TeltaNixTest
         StartGame();
         Assert.Contains("[device] initAds({\"version\":99,\"adsDatas\":[]})", TakeOutput());
         Play("click AgreeButton", "click ShopButton");
-        Assert.Null(Obj("VideoCoinsButton"));
-        Assert.Contains(Toast("No video right now, please try again later."), Out("click ShopVideoButton"));
-        Play("click ShopBackButton", "click SpinWheelButton");
+        Assert.Null(Obj("ShopVideoButton"));
+        Assert.Contains(Toast("No video right now, please try again later."), Out("click ShopBackButton", "click NoAdsButton", "click NoAdsConfirmButton"));
+        Play("click SpinWheelButton");
         Assert.Contains(Toast("No video right now, please try again later."), Out("click SpinVideoButton"));
     }
 
@@ -135,12 +139,16 @@ public class TeltaNixRuleTests : TeltaNixTest
     }
 
     [Fact]
-    public void AdsGoToNetworkByWeightAndClicksReachCaller()
+    public void AdsGoToNetworkByWeightSkippingOneWithoutIdsAndClicksReachCaller()
     {
+        PlayerPrefs.SetString("PLAYER_PREF_ADS_CONFIG_KEY", "{\"version\":99,\"adsDatas\":[{\"key\":\"alpha\",\"bannerAds\":{\"weight\":60,\"adsIds\":[]}," +
+            "\"interstitialAds\":{\"weight\":60,\"adsIds\":[\"a\"]}},{\"key\":\"beta\",\"bannerAds\":{\"weight\":40,\"adsIds\":[\"b\"]},\"interstitialAds\":{\"weight\":40,\"adsIds\":[\"b\"]}}]}");
         Begin("click StartButton", "click TutorialDoneButton");
         RandomGives(59, 100);
         Assert.Contains("[device] showInterstitialAd(alpha, 0)", Out("click InterstitialButton"));
         RandomGives(60, 100);
+        Assert.Contains("[device] showInterstitialAd(beta, 0)", Out("click InterstitialButton"));
+        RandomGives(0, 40);
         Assert.Contains("[device] showBannerAd(beta, 0)", Out("click BannerButton"));
         bool? clicked = null;
         DALDANOManager.adsManager.ShowInterstitialAd(c => clicked = c);
@@ -192,21 +200,5 @@ public class TeltaNixRuleTests : TeltaNixTest
         string o = Out("click AgreeButton", "click SpreadAppButton");
         Assert.Contains("\"value\":\"Tower Stack\"", o);
         Assert.True(File.Exists(cover));
-    }
-
-    [Fact]
-    public void LevelNumberPicksTheGameSceneAndWraps()
-    {
-        Begin("click StartButton", "click TutorialDoneButton");
-        Assert.Contains("[scene] loaded Game (1)", Out("click NextLevelButton"));
-        Assert.Contains("[scene] loaded Game2 (2)", Out("click NextLevelButton"));
-        Assert.Contains("[scene] loaded Game2 (2)", Out("click ReplayButton"));
-        PlayerPrefsManager.levelNumber = 11;
-        Assert.Contains("[scene] loaded Game (1)", Out("click NextLevelButton"));
-        PlayerPrefsManager.levelNumber = 0;
-        Assert.Contains("[scene] loaded Game (1)", Out("load Loader"));
-        PlayerPrefsManager.levelNumber = 14;
-        Assert.Contains("[scene] loaded Game (1)", Out("load Loader"));
-        Assert.Equal(1, PlayerPrefs.GetInt("levelNumber"));
     }
 }

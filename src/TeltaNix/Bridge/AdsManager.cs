@@ -307,6 +307,10 @@ namespace TeltaNix.Bridge
             int count = 0;
             for(int i = 0; i < adsIds.Count; i++)
             {
+                if(adsIds[i].adsIds.Length == 0)
+                {
+                    continue;
+                }
                 if(rand < adsIds[i].weight + count)
                 {
                     return i;

@@ -266,7 +266,14 @@ namespace TeltaNix.Manager
             ConfirmCanvasController screen = Instantiate(gameSettings.confirmRemoveAdsScreenPrefab, UICanvas.transform);
             screen.Setup(confirmed =>
             {
-                if (confirmed)
+                if (confirmed && !adsManager.IsRewardedVideoAdReady())
+                {
+                    if (GameEvent.ToastPoped != null)
+                    {
+                        GameEvent.ToastPoped(localizationManager.GetLocalizedValue(Constants.LOCALIZATION_KEY_NO_VIDEO));
+                    }
+                }
+                else if (confirmed)
                 {
                     adsManager.ShowRewardedVideoAd(rewarded =>
                     {
@@ -319,6 +326,7 @@ namespace TeltaNix.Manager
         private void OnCategorySelected(int index)
         {
             category = index;
+            FindNextLevel();
         }
 
         private void OnLevelSelected(int index)

@@ -24,7 +24,7 @@ namespace TeltaNix.Shop
             {
                 if (save == null || !DALDANOManager.gameSaveManager)
                     return false;
-                bool unlocked = false;
+                bool unlocked = save.unlocked;
                 switch (type)
                 {
                     case Type.PROGRESS:

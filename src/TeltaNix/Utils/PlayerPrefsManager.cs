@@ -10,7 +10,7 @@ namespace TeltaNix.Utils
 	{
         public static int levelNumber
 		{
-			get { return PlayerPrefs.GetInt("levelNumber", 0); }
+			get { return PlayerPrefs.GetInt("levelNumber", 1); }
 			set { PlayerPrefs.SetInt("levelNumber", value); }
 		}
 

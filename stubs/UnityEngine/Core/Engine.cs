@@ -79,6 +79,12 @@ namespace UnityEngine
             ServicesReset();
         }
 
+        // The engine's quit: every live object, kept-alive ones included, gets OnDisable and OnDestroy.
+        public static void Quit()
+        {
+            foreach (var g in Roots()) DestroyNow(g);
+        }
+
         internal static void Post(Action a) => posted.Add(a);
 
         public static List<GameObject> Roots() => InScene(true).Concat(InScene(false)).Where(g => g.transform.parentT == null).ToList();
