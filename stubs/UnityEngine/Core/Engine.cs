@@ -277,25 +277,20 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
         public static int frameCount { get; internal set; }
-        static double now, unscaledNow;
+        static double now;
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = frameCount = 0;
-            now = unscaledNow = 0;
-            fixedDeltaTime = 0.02f; timeScale = 1f;
+            deltaTime = unscaledDeltaTime = time = frameCount = 0;
+            now = 0;
         }
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = fixedDeltaTime = dt;
+            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time = (float)(now += deltaTime);
-            unscaledTime = realtimeSinceStartup = (float)(unscaledNow += dt);
         }
     }
 
@@ -323,6 +318,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 }

@@ -62,16 +62,13 @@ namespace UnityEngine
             comps.Add(new Transform { go = this });
             Engine.objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
         public static GameObject CreateAsset(string name) => new GameObject(name) { assetRoot = true, sceneData = null };
 
         public Transform transform => (Transform)comps[0];
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (transform.parentT == null ? !assetRoot : transform.parentT.go.activeInHierarchy);
         internal bool ActiveChain => self && (transform.parentT == null || transform.parentT.go.ActiveChain);
         internal bool IsAsset => transform.root.go.assetRoot;
-        public Scene scene => new Scene(IsAsset ? null : transform.root.go.sceneData);
         public void SetActive(bool value) { if (self != value) { self = value; Engine.SyncTree(this); } }
         public bool CompareTag(string t) => tag == t;
 
@@ -107,8 +104,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component[] GetComponents(Type type) => Of(new[] { this }, type, true);
-        public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Of(Tree(), type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
@@ -134,19 +129,12 @@ namespace UnityEngine
         internal bool awoken, on, started, doomed;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.CompareTag(t);
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => go.GetComponentInParent(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
         public void SendMessageUpwards(string methodName, object value = null) => go.SendMessageUpwards(methodName, value);
     }
 
@@ -160,9 +148,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(this, co => co == routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, co => co.routine == routine);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

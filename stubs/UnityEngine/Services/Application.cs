@@ -20,8 +20,7 @@ namespace UnityEngine
             {
                 if (persistentPath == null)
                 {
-                    string env = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                    persistentPath = !string.IsNullOrEmpty(env) ? env : Path.Combine(
+                    persistentPath = Path.Combine(
                         Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", appIdentifier);
                 }
                 Directory.CreateDirectory(persistentPath);
@@ -34,11 +33,7 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-
-        public static string identifier { get => appIdentifier; set => appIdentifier = value; }
+        public static string identifier { get => appIdentifier; }
 
         public static SystemLanguage systemLanguage
         {

@@ -14,9 +14,6 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler(new byte[0]);
         public bool isNetworkError { get; private set; }
-        public bool isHttpError => responseCode >= 400;
-        public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri)
         {
@@ -35,15 +32,12 @@ namespace UnityEngine.Networking
                 using (var request = new HttpRequestMessage(new HttpMethod(method), url) { Content = content })
                 using (HttpResponseMessage response = client.Send(request))
                 {
-                    responseCode = (long)response.StatusCode;
                     downloadHandler = new DownloadHandler(response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
-                    if (isHttpError) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 isNetworkError = true;
-                error = e.Message;
             }
             return new UnityWebRequestAsyncOperation(this);
         }
@@ -53,11 +47,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; private set; }
-
         internal UnityWebRequestAsyncOperation(UnityWebRequest request)
         {
-            webRequest = request;
             isDone = true;
         }
     }

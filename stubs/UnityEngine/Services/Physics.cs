@@ -89,10 +89,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public struct LayerMask
@@ -114,11 +111,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Cast(origin, direction, out hitInfo, maxDistance, layerMask);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -159,9 +151,7 @@ namespace UnityEngine
                     far = Math.Min(far, hi);
                 }
                 if (axis < 0 || near > far || near < 0f || near > maxDistance || (found && near >= hit.distance)) continue;
-                var n = new float[3];
-                n[axis] = d[axis] > 0 ? -1f : 1f;
-                hit = new RaycastHit { collider = box, point = origin + direction * near, normal = rot * new Vector3(n[0], n[1], n[2]), distance = near };
+                hit = new RaycastHit { collider = box, distance = near };
                 found = true;
             }
             return found;

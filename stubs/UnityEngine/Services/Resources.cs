@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             path = Normalize(path);
@@ -123,8 +121,6 @@ namespace UnityEngine
         public TextAsset(string text) => content = text ?? "";
 
         public string text => content;
-
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(content);
     }
 
     public class Texture : Object
@@ -153,18 +149,15 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { texture = texture };
         }
     }
 
     public class Font : Object
     {
         public Font() { }
-
-        public Font(string name) => this.name = name;
     }
 }
