@@ -277,7 +277,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float timeScale { get; } = 1f;
         public static int frameCount { get; internal set; }
         static double now;
         internal static void Reset()
@@ -289,7 +288,7 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time = (float)(now += deltaTime);
         }
     }
