@@ -92,6 +92,9 @@ public class TeltaNixJobTests : TeltaNixTest
             Assert.Contains("[device] showNativeAd(", o);
             Assert.Contains("[device] missionFail(level-0-0, )", o);
             Assert.Equal("", failed);
+            DALDANOManager.adsManager = null;
+            Play("click WinButton", "load Main");
+            Assert.Equal((2, "Level 1-2"), (completed, Txt("LevelLabel")));
         }
         finally
         {
@@ -134,6 +137,10 @@ public class TeltaNixJobTests : TeltaNixTest
         Assert.Equal(("100", "0"), (Txt("CoinLabel"), Txt("TicketLabel")));
         Assert.Null(Obj("TicketMarker"));
         Assert.Equal(100, SavedFile().GetUserPref("currency-0", 0).value);
+        M.UpdateCurrency(5, 0);
+        M.UpdateCurrency(7, 0);
+        Play("wait 0.2");
+        Assert.Equal("112", Txt("CoinLabel"));
     }
 
     [Fact]
@@ -151,6 +158,8 @@ public class TeltaNixJobTests : TeltaNixTest
         Assert.Equal("hat_red_model(Clone)", Obj("PlayerRoot").transform.GetChild(0).name);
         Assert.Contains("[audio] play upgrade pitch 1", Out("click Powers", "click power_blast", "click PreviewButton"));
         Assert.Equal((139, "Lv.2"), (Coins, ItemButton("power_blast").levelLabel.text));
+        Play("click ShopBackButton", "click ShopButton");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<CategoryController>(), c => c.selectMark.activeSelf);
     }
 
     static string[] Items() => Obj("ShopItems").GetComponentsInChildren<ItemController>().Select(c => c.nameLabel.text).ToArray();
@@ -215,7 +224,9 @@ public class TeltaNixJobTests : TeltaNixTest
     public void J11_RewardVideoButtonRewardsOrToasts()
     {
         Begin("click SpinWheelButton");
+        Obj("SpinVideoButton").GetComponent<TeltaNix.UI.RewardVideoButton>().index = 1;
         string o = ClickDismissingVideo("SpinVideoButton");
+        Assert.DoesNotContain("AdReady(alpha, 0)", o);
         Assert.Contains(Toast("Watch the whole video to get the reward."), o);
         Assert.Contains("\"value\":\"false\"", o);
         Assert.DoesNotContain("[audio] play spin", o);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TeltaNix.Manager;
@@ -58,12 +59,12 @@ public class TeltaNixRuleTests : TeltaNixTest
     {
         Begin();
         M.CompleteLevel();
-        Save.GetUserPref("currency-0").value = 250;
+        Save.GetUserPref("currency-0").value = 249;
         Play("click ShopButton", "click Badges");
         Assert.Equal(new[] { false, false, true, true }, Locks());
         Assert.True(ItemButton("badge_login").activeMark.activeSelf);
         Save.GetUserPref("level-1-0").value = 1;
-        Save.GetUserPref("currency-0").value = 251;
+        Save.GetUserPref("currency-0").value = 250;
         Play("click ShopBackButton", "click ShopButton", "click Badges");
         Assert.Equal(new[] { false, false, false, false }, Locks());
     }
@@ -155,6 +156,19 @@ public class TeltaNixRuleTests : TeltaNixTest
         DALDANOManager.adsManager.OnInterstitialAdClicked("");
         Engine.Run(0.1f);
         Assert.True(clicked);
+    }
+
+    [Fact]
+    public void AdsWithNoNetworkPickedAnswerTheCaller()
+    {
+        var zero = "{\"weight\":0,\"adsIds\":[\"a\"]}";
+        PlayerPrefs.SetString("PLAYER_PREF_ADS_CONFIG_KEY", "{\"version\":99,\"adsDatas\":[{\"key\":\"alpha\",\"interstitialAds\":" + zero +
+            ",\"rewardedVideoAds\":" + zero + "}]}");
+        Begin();
+        var answers = new List<bool>();
+        DALDANOManager.adsManager.ShowInterstitialAd(answers.Add);
+        DALDANOManager.adsManager.ShowRewardedVideoAd(answers.Add);
+        Assert.Equal(new[] { false, false }, answers);
     }
 
     [Fact]

@@ -115,6 +115,10 @@ namespace TeltaNix.Bridge
                 adsIdsList.Add(adsConfig.adsDatas[i].bannerAds);
             }
             int type = GetAdsByWeight(adsIdsList);
+            if(type < 0)
+            {
+                return;
+            }
             OnAdsShow("Banner");
             AndroidJavaObject jo = DALDANOUtils.GetAndroidJavaObject();
             if (jo != null)
@@ -186,6 +190,10 @@ namespace TeltaNix.Bridge
                     {
                         jo.Call("showInterstitialAd", adsConfig.adsDatas[realIndex].key,index);
                     }
+                    else
+                    {
+                        OnInterstitialAdDismissed(string.Empty);
+                    }
                 }
             }
         }
@@ -227,8 +235,16 @@ namespace TeltaNix.Bridge
                             adsIndexList.Add(i);
                         }
                     }
-                    int realIndex = adsIndexList[GetAdsByWeight(adsIdsList)];
-                    jo.Call("showRewardedVideoAd", adsConfig.adsDatas[realIndex].key,index);
+                    int weightIndex = GetAdsByWeight(adsIdsList);
+                    int realIndex = weightIndex >= 0 ? adsIndexList[weightIndex] : -1;
+                    if(realIndex >= 0)
+                    {
+                        jo.Call("showRewardedVideoAd", adsConfig.adsDatas[realIndex].key,index);
+                    }
+                    else
+                    {
+                        OnRewardedVideoAdDismissed(string.Empty);
+                    }
                 }
             }
         }
@@ -267,6 +283,10 @@ namespace TeltaNix.Bridge
             }
 
             int realIndex = GetAdsByWeight(adsIdsList);
+            if (realIndex < 0)
+            {
+                return;
+            }
 
             AndroidJavaClass currentActivityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (currentActivityClass != null)

@@ -46,6 +46,10 @@ namespace TeltaNix.Shop
                     Destroy(transform.gameObject);
                 }
             }
+            if (item == null)
+            {
+                return;
+            }
             GameObject go = Instantiate(item.itemPrefab, itemRoot);
             go.transform.localPosition = Vector3.zero;
         }

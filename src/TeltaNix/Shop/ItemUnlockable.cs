@@ -40,7 +40,7 @@ namespace TeltaNix.Shop
                         }
                         break;
                     case Type.USER_PREF:
-                        if (DALDANOManager.gameSaveManager.GetUserPref(key).value > threshold)
+                        if (DALDANOManager.gameSaveManager.GetUserPref(key).value >= threshold)
                         {
                             unlocked = true;
                         }

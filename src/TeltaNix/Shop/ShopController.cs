@@ -34,6 +34,8 @@ namespace TeltaNix.Shop
                 {
                     Destroy(controller.gameObject);
                 }
+                categoryControllers.Clear();
+                currentCategoryController = null;
 
                 if (DALDANOManager.shopManager)
                 {

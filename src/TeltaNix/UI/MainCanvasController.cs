@@ -446,7 +446,7 @@ namespace TeltaNix.UI
 
         {
 
-            if(DALDANOManager.adsManager.isShowoppogame())
+            if(DALDANOManager.adsManager && DALDANOManager.adsManager.isShowoppogame())
 
             {
 

@@ -102,7 +102,7 @@ namespace TeltaNix.UI
 
 
 
-            if (DALDANOManager.adsManager && DALDANOManager.adsManager.IsRewardedVideoAdReady())
+            if (DALDANOManager.adsManager && DALDANOManager.adsManager.IsRewardedVideoAdReady(index))
 
             {
 

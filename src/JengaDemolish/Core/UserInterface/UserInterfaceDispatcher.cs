@@ -30,7 +30,7 @@ namespace JengaDemolish.Core.UserInterface
         {
             UserInterfaceLayersDefinitionsLoader loader =
                 new UserInterfaceLayersDefinitionsLoader(
-                    (m_pathToLayersDefinitionsFolder == null) ? m_defaultPathToLayersDefinitionsFolder : m_pathToLayersDefinitionsFolder);
+                    string.IsNullOrEmpty(m_pathToLayersDefinitionsFolder) ? m_defaultPathToLayersDefinitionsFolder : m_pathToLayersDefinitionsFolder);
             m_layersDefinitions = loader.LoadLayers();
         }
 

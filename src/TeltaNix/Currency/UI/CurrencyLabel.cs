@@ -81,7 +81,7 @@ namespace TeltaNix.Currency.UI
             tween = currencyLabel.transform.DOScale(Vector3.one * 0.5f, animationDuration)
                 .OnComplete(() =>
                 {
-                    UpdateLabel(amount);
+                    UpdateLabel(DALDANOManager.instance.GetCurrency(currencyIndex));
 
                     tween = currencyLabel.transform.DOScale(Vector3.one, animationDuration)
                         .OnComplete(() =>
