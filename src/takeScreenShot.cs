@@ -23,8 +23,8 @@ public class takeScreenShot : MonoBehaviour
     public void screenshot()
     {
         Screen.SetResolution(width, height, false);
-        string widthz = Screen.width + "X" + Screen.height;
-        ScreenCapture.CaptureScreenshot("ScreenShot-"+ widthz + "-" + PlayerPrefs.GetInt("number",0)+ ".png");
+        string resolution = Screen.width + "X" + Screen.height;
+        ScreenCapture.CaptureScreenshot("ScreenShot-"+ resolution + "-" + PlayerPrefs.GetInt("number",0)+ ".png");
         PlayerPrefs.SetInt("number", PlayerPrefs.GetInt("number", 0) + 1);
     }
 

@@ -183,7 +183,7 @@ namespace TeltaNix
 		/// </summary>
 		public void ShowAds()
         {
-            if(DALDANOManager.adsManager != null && DALDANOManager.adsManager.IsNativeAdRrady()){
+            if(DALDANOManager.adsManager != null && DALDANOManager.adsManager.IsNativeAdReady()){
                 ShowNative();
             }else{
                 ShowInterstitial();

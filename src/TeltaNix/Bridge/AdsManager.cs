@@ -249,7 +249,7 @@ namespace TeltaNix.Bridge
             }
         }
 
-        public bool IsNativeAdRrady(int index = 0)
+        public bool IsNativeAdReady(int index = 0)
         {
             if (noAds)
             {

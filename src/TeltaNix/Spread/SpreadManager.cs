@@ -173,10 +173,10 @@ namespace TeltaNix.Spread
 		void LoadData()
 		{
 			marketInfo = Singleton<DALDANOManager>.instance.marketInfo;
-			var up = DALDANOUtils.GetAndroidJavaObject();
-			if (up != null)
+			var activity = DALDANOUtils.GetAndroidJavaObject();
+			if (activity != null)
 			{
-				isMarketInstalled = up.Call<bool>("isPackageInstalled", marketInfo.marketPackage);
+				isMarketInstalled = activity.Call<bool>("isPackageInstalled", marketInfo.marketPackage);
 			}
 			
 			var jsonCache = PlayerPrefs.GetString(PREF_KEY_SPREAD_CONFIG);

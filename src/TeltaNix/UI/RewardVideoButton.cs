@@ -52,9 +52,9 @@ namespace TeltaNix.UI
 
             if (DALDANOManager.adsManager && DALDANOManager.adsManager.IsRewardedVideoAdReady(index))
             {
-                DALDANOManager.adsManager.ShowRewardedVideoAd((succss) =>
+                DALDANOManager.adsManager.ShowRewardedVideoAd((success) =>
                 {
-                    if (succss)
+                    if (success)
                     {
                         RecordLog(true);
 

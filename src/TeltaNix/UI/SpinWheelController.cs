@@ -162,7 +162,7 @@ namespace TeltaNix.UI
 
         #region Private Event Methods
 
-        private void OnCurrencyUpdated(int coint, int index)
+        private void OnCurrencyUpdated(int amount, int index)
         {
             if (ticketCurrencyIndex == index)
             {

@@ -77,7 +77,7 @@ namespace TeltaNix.UI
             contentGroup.DOFade(1.0f, 0.25f)
                 .OnStart(() =>
                 {
-                    OpenBagan();
+                    OpenBegan();
                 })
                 .OnComplete(() =>
                 {
@@ -132,7 +132,7 @@ namespace TeltaNix.UI
             }
         }
 
-        protected void OpenBagan()
+        protected void OpenBegan()
         {
             contentGroup.interactable = false;
             contentGroup.blocksRaycasts = false;
@@ -159,7 +159,7 @@ namespace TeltaNix.UI
             contentGroup.DOFade(0.0f, 0.25f).SetDelay(closeDelay + closeDuration)
                 .OnStart(() =>
                 {
-                    CloseBagan();
+                    CloseBegan();
                 })
                 .OnComplete(() =>
                 {
@@ -214,7 +214,7 @@ namespace TeltaNix.UI
             }
         }
 
-        protected void CloseBagan()
+        protected void CloseBegan()
         {
             contentGroup.interactable = false;
             contentGroup.blocksRaycasts = false;

@@ -66,11 +66,11 @@ namespace JengaDemolish.Core.UserInterface
 
         public void EnableLayer<TypeOfLayerDefinition>()
         {
-            foreach(UserInterfaceLayerDefinition definiton in m_layersDefinitions)
+            foreach(UserInterfaceLayerDefinition definition in m_layersDefinitions)
             {
-                if(definiton is TypeOfLayerDefinition)
+                if(definition is TypeOfLayerDefinition)
                 {
-                    definiton.Enable();
+                    definition.Enable();
                     return;
                 }
             }
@@ -79,11 +79,11 @@ namespace JengaDemolish.Core.UserInterface
 
         public void DisableLayer<TypeOfLayerDefinition>()
         {
-            foreach (UserInterfaceLayerDefinition definiton in m_layersDefinitions)
+            foreach (UserInterfaceLayerDefinition definition in m_layersDefinitions)
             {
-                if (definiton is TypeOfLayerDefinition)
+                if (definition is TypeOfLayerDefinition)
                 {
-                    definiton.Disable();
+                    definition.Disable();
                     return;
                 }
             }
