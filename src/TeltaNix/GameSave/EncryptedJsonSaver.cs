@@ -18,11 +18,11 @@ namespace TeltaNix.GameSave
         {
             var filestream = new FileStream(GetSaveFilename(), FileMode.Create);
             var key = new Rfc2898DeriveBytes(GetUniqueDeviceBytes(), s_Salt, 1000);
-            var aesCsp = new RNGCryptoServiceProvider();
+            var rng = new RNGCryptoServiceProvider();
 
             var keyBytes = key.GetBytes(32); 
             var IV = new byte[16]; 
-            aesCsp.GetBytes(IV);
+            rng.GetBytes(IV);
 
             // setup algorithim
             var rj = Rijndael.Create(); 
@@ -38,11 +38,9 @@ namespace TeltaNix.GameSave
         {
             var filestream = new FileStream(GetSaveFilename(), FileMode.Open);
             var key = new Rfc2898DeriveBytes(GetUniqueDeviceBytes(), s_Salt, 1000);
-            var aesCsp = new RNGCryptoServiceProvider();
 
             var keyBytes = key.GetBytes(32);
             var IV = new byte[16];
-            aesCsp.GetBytes(IV);
 
             // read IV
             filestream.Read(IV, 0, 16);
