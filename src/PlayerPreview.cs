@@ -45,7 +45,7 @@ public class PlayerPreview : MonoBehaviour
 				Destroy(child.gameObject);
 			}
 		}
-		var go = Instantiate(item.itemPrefab, itemRoot) as GameObject;
+		var go = Instantiate(item.itemPrefab, itemRoot);
 		go.transform.localPosition = Vector3.zero;
 	}
 	#endregion

@@ -10,8 +10,7 @@ namespace TeltaNix.Analytics
             AndroidJavaObject jo = DALDANOUtils.GetAndroidJavaObject();
             if (jo != null)
             {
-                string eventId = missionId;
-                jo.Call("missionBegin", eventId);
+                jo.Call("missionBegin", missionId);
             }
         }
 
@@ -20,8 +19,7 @@ namespace TeltaNix.Analytics
             AndroidJavaObject jo = DALDANOUtils.GetAndroidJavaObject();
             if (jo != null)
             {
-                string eventId = missionId;
-                jo.Call("missionComplete", eventId);
+                jo.Call("missionComplete", missionId);
             }
         }
 
@@ -30,8 +28,7 @@ namespace TeltaNix.Analytics
             AndroidJavaObject jo = DALDANOUtils.GetAndroidJavaObject();
             if (jo != null)
             {
-                string eventId = missionId;
-                jo.Call("missionFail", eventId,reason);
+                jo.Call("missionFail", missionId,reason);
             }
         }
 
@@ -55,12 +52,11 @@ namespace TeltaNix.Analytics
         {
             this.eventData = new EventDataPair[eventData.Count];
             int i = 0;
-            Dictionary<string, string>.Enumerator enumerator = eventData.GetEnumerator();
-            while (enumerator.MoveNext())
+            foreach (KeyValuePair<string, string> entry in eventData)
             {
                 EventDataPair pair = new EventDataPair();
-                pair.key = enumerator.Current.Key;
-                pair.value = enumerator.Current.Value;
+                pair.key = entry.Key;
+                pair.value = entry.Value;
                 this.eventData[i++] = pair;
             }
         }

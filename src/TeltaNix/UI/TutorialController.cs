@@ -24,7 +24,7 @@ namespace TeltaNix.UI
 
             for (int i = 0; i < steps.Length; ++i)
             {
-                steps[i].SetActive(i == 0 ? true : false);
+                steps[i].SetActive(i == 0);
             }
         }
 
