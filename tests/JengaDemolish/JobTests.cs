@@ -10,7 +10,7 @@ using Xunit;
 public class JobTests : JengaTest
 {
     [Fact]
-    public void Job1_SkyDragTurnsCameraAboutItsPoint()
+    public void SkyDragTurnsCameraAboutItsPoint()
     {
         EnterGame();
         Play("drag 100 1700 400 1700");
@@ -19,7 +19,7 @@ public class JobTests : JengaTest
     }
 
     [Fact]
-    public void Job2_DragMovesWhiteBlockOnPlaneOnMovingLayerWithOutline()
+    public void DragMovesWhiteBlockOnPlaneOnMovingLayerWithOutline()
     {
         EnterGame();
         var block = Find("WhiteBlock2");
@@ -36,7 +36,7 @@ public class JobTests : JengaTest
     }
 
     [Fact]
-    public void Job3_WinAndDefeatChainsEndInGameWinAndGameLose()
+    public void WinAndDefeatChainsEndInGameWinAndGameLose()
     {
         EnterGame();
         Play("drag 540 986 60 986");
@@ -60,7 +60,7 @@ public class JobTests : JengaTest
     }
 
     [Fact]
-    public void Job4_DispatcherEnablesLayersFromResources()
+    public void DispatcherEnablesLayersFromResources()
     {
         EnterGame();
         var ui = UserInterfaceDispatcher.GetInstance();
@@ -81,7 +81,7 @@ public class JobTests : JengaTest
     }
 
     [Fact]
-    public void Job5_UIManagerButtonsAndLoadCurrentLevel()
+    public void UIManagerButtonsAndLoadCurrentLevel()
     {
         EnterGame();
         Play("click ReplayButton", "click NextLevelButton");
@@ -104,7 +104,7 @@ public class JobTests : JengaTest
     }
 
     [Fact]
-    public void Job6_SmallComponents()
+    public void SmallComponents()
     {
         EnterGame();
         Assert.True(Find("Finger").GetComponent<Animator>().GetBool("firstLevel"));

@@ -17,7 +17,7 @@ public class TeltaNixJobTests : TeltaNixTest
     void EnterGame() => Begin("click StartButton", "click TutorialDoneButton");
 
     [Fact]
-    public void J01_StartJoinsManagersLoadsSaveAndAsksPrivacy()
+    public void StartJoinsManagersLoadsSaveAndAsksPrivacy()
     {
         StartGame();
         Assert.Contains("[device] initAds({\"version\":2", TakeOutput());
@@ -36,7 +36,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J02_StartOrChosenLevelLoadsGameAfterFirstTutorial()
+    public void StartOrChosenLevelLoadsGameAfterFirstTutorial()
     {
         Begin();
         string o = Out("click StartButton");
@@ -54,7 +54,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J03_TutorialStepsRecordShownAndReopenFromSettings()
+    public void TutorialStepsRecordShownAndReopenFromSettings()
     {
         Begin("click StartButton");
         string Step() => new[] { "TutorialStep1", "TutorialStep2", "TutorialStep3" }.Single(s => Obj(s) != null);
@@ -74,7 +74,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J04_WinRecordsLevelAfterAdAndLoseReportsFail()
+    public void WinRecordsLevelAfterAdAndLoseReportsFail()
     {
         int completed = 0;
         string failed = null;
@@ -104,7 +104,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J05_RestartReloadsAndForwardAsksBeforeLockedLevel()
+    public void RestartReloadsAndForwardAsksBeforeLockedLevel()
     {
         EnterGame();
         Assert.Contains("[scene] loaded Game (1)", Out("click RestartLevelButton"));
@@ -122,7 +122,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J06_CurrencyIsSavedAndShown()
+    public void CurrencyIsSavedAndShown()
     {
         Begin();
         Assert.Null(Obj("TicketMarker"));
@@ -144,7 +144,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J07_ShopListsPreviewsBuysActivatesAndUpgrades()
+    public void ShopListsPreviewsBuysActivatesAndUpgrades()
     {
         Begin();
         M.UpdateCurrency(300, 0);
@@ -165,7 +165,7 @@ public class TeltaNixJobTests : TeltaNixTest
     static string[] Items() => Obj("ShopItems").GetComponentsInChildren<ItemController>().Select(c => c.nameLabel.text).ToArray();
 
     [Fact]
-    public void J08_DailyRewardOncePerDay()
+    public void DailyRewardOncePerDay()
     {
         Begin();
         Assert.NotNull(Obj("DailyRewardMarker"));
@@ -184,7 +184,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J09_TicketSpinAddsRewardElseVideoButton()
+    public void TicketSpinAddsRewardElseVideoButton()
     {
         Begin();
         M.UpdateCurrency(1, 1);
@@ -200,7 +200,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J10_RemoveAdsVideoGivesFifteenMinutesShownByTimer()
+    public void RemoveAdsVideoGivesFifteenMinutesShownByTimer()
     {
         Begin("click NoAdsButton");
         Assert.Contains(Toast("Watch the whole video to get the reward."), ClickDismissingVideo("NoAdsConfirmButton"));
@@ -221,7 +221,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J11_RewardVideoButtonRewardsOrToasts()
+    public void RewardVideoButtonRewardsOrToasts()
     {
         Begin("click SpinWheelButton");
         Obj("SpinVideoButton").GetComponent<TeltaNix.UI.RewardVideoButton>().index = 1;
@@ -236,7 +236,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J12_AdsConfigUpdatedAndEachAdReachesDevice()
+    public void AdsConfigUpdatedAndEachAdReachesDevice()
     {
         StartGame();
         Assert.Contains("[device] initAds({\"version\":2,", TakeOutput());
@@ -258,7 +258,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J13_SpreadViewOpensMarketWebAndFetchesNextApp()
+    public void SpreadViewOpensMarketWebAndFetchesNextApp()
     {
         Begin();
         Assert.Equal("spread_icon", Spr("SpreadAppIcon"));
@@ -273,7 +273,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J14_EncryptedSaveRoundTripsItemsPrefsLogAndNoAds()
+    public void EncryptedSaveRoundTripsItemsPrefsLogAndNoAds()
     {
         Begin();
         Save.GetItemSave("hat_red").unlocked = true;
@@ -291,7 +291,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J15_ToastAndRate()
+    public void ToastAndRate()
     {
         EnterGame();
         Assert.Contains(Toast("这是一个TOAST."), Out("click ToastButton"));
@@ -308,7 +308,7 @@ public class TeltaNixJobTests : TeltaNixTest
     }
 
     [Fact]
-    public void J16_FileReaderAndWebRequest()
+    public void FileReaderAndWebRequest()
     {
         Begin();
         File.WriteAllText(Path.Combine(saveFolder, "a.txt"), "hello");
